@@ -13,6 +13,7 @@ namespace GoogleMobileAds.Api
     public class BannerView
     {
         private readonly string m_sAdUnitId;
+        private readonly AdPosition m_ePosition;
         private bool m_bDestroyed;
 
         public event EventHandler<EventArgs> OnAdLoaded;
@@ -22,11 +23,12 @@ namespace GoogleMobileAds.Api
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
             m_sAdUnitId = adUnitId;
+            m_ePosition = position;
         }
 
         public void LoadAd(AdRequest request)
         {
-            Debug.Log("GoogleMobileAds: BannerView.LoadAd '" + m_sAdUnitId + "'");
+            Debug.Log("GoogleMobileAds: BannerView.LoadAd '" + m_sAdUnitId + "' at " + m_ePosition);
             AdRunner.Get().NextFrame(() =>
             {
                 if (!m_bDestroyed)

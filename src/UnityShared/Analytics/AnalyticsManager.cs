@@ -216,6 +216,7 @@ public class AnalyticsManager : MonoBehaviour, IAnalyticEventBuildNotifier
 		// Counters are saved right away, so each launch is counted even if the quit handler never
 		// runs.
 		AnalyticsData.LoadAnalyticsData(out m_analyticsData);
+		m_analyticsData.eventMetaData.OnSessionStart();
 
 
 		//Tally task is here cause its not important enough to wait for a background process

@@ -77,6 +77,7 @@ namespace UnityShared.PushNotifications
                     case STEPS.FIRST_ASK_PERM_ATTEMPT____AFTER_DAY_ONE:
                         if (i_eventData.GetName() == "MainSceneLoaded")
                         {
+                            m_isCurrentStepSatisfied = true;
                         }
 
 						break;

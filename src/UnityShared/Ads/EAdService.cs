@@ -1,0 +1,9 @@
+namespace UnityShared.Ads
+{
+    public enum EAdService
+    {
+        Noof,
+        GoogleAdMob,
+        UnityAds
+    }
+}

@@ -1,0 +1,9 @@
+namespace UnityShared.Ads
+{
+    public enum EAdType
+    {
+        Banner,
+        Interstital,
+        Reward
+    }
+}

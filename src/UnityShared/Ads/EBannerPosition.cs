@@ -1,0 +1,13 @@
+namespace UnityShared.Ads
+{
+    public enum EBannerPosition
+    {
+        Top,
+        TopLeft,
+        TopRight,
+        Center,
+        Bottom,
+        BottomLeft,
+        BottomRight
+    }
+}

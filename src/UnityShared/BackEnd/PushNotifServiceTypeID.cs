@@ -1,0 +1,10 @@
+namespace BackEnd
+{
+    /// <summary>
+    /// The push notification services BackendServices can run.
+    /// </summary>
+    public enum PushNotifServiceTypeID
+    {
+        OneSignal
+    }
+}
