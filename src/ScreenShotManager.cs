@@ -6,7 +6,7 @@ using System.IO;
 
 public class ScreenShotManager : MonoBehaviour {
 
-    public Camera screenShotCamera;
+    public UnityEngine.Camera screenShotCamera;
 
     public int resWidth = 256;
     public int resHeight = 256;

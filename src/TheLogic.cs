@@ -275,8 +275,8 @@ public class TheLogic : MonoBehaviour
 	public GameObject                       TheCamera;
 	public GameObject                       CameraFar;
 	public GameObject                       CameraNear;
-    public Camera                           GameCamRef;
-    public Camera                           UICamRef;
+    public UnityEngine.Camera               GameCamRef;
+    public UnityEngine.Camera               UICamRef;
 
 	// Prefabs.
 	[Header( "Prefabs" )]
@@ -358,7 +358,7 @@ public class TheLogic : MonoBehaviour
 		ResetSkidMarks();
 
 		LineRenderer = CentrePoint.GetComponent< LineRenderer >();
-		GameCamRef = TheCamera.GetComponent< Camera >();
+		GameCamRef = TheCamera.GetComponent< UnityEngine.Camera >();
 
 		if( bDistanceScore ) {
 			bestDistanceDriven = (float)SaveData.Instance.GetFloat( ESaveDataKeyFloat.BestScore_Distance );
