@@ -110,8 +110,8 @@ public class AppOpenEvent : AnalyticEvent
 		o_toFill.Add("Gatcha Index", SaveData.Instance.GetInt(ESaveDataKeyInt.CurrentGatchaIndex) );
 		o_toFill.Add("Donuts", SaveData.Instance.GetInt(ESaveDataKeyInt.Coins) );
 		o_toFill.Add("Mission", SaveData.Instance.GetInt(ESaveDataKeyInt.Mission) );
-		// Sends the negation of FTUEfset's stored value under the "Ftue Complete" key.
-		o_toFill.Add("Ftue Complete", !SaveData.Instance.GetBool(ESaveDataKeyBool.FTUEset) );
+		// FTUEset is saved when the tutorial completes.
+		o_toFill.Add("Ftue Complete", SaveData.Instance.GetBool(ESaveDataKeyBool.FTUEset) );
 	}
 
 	public override void PushDataToDict_Minimal(Dictionary<string, object> o_toFill) 

@@ -28,6 +28,7 @@ namespace UnityShared.Ads
 		RewardBasedVideoAd m_tRewardVideoAd;
 		Action<EventArgs> m_tInterstitialCallback;
 		Action<RewardVideoEventArgs> m_tRewardVideoCallback;
+		bool m_bRewardVideoRewarded;
 	    
 		private AdSize m_tAdSize = AdSize.SmartBanner;
 	    
@@ -122,12 +123,12 @@ namespace UnityShared.Ads
 			string AdUnitId = m_AndroidInterstitialAdID;
 			Debug.Log(string.Format("UnityShared.Ads: Showing interstitial Ad '{0}'.", AdUnitId));
 
-			// The interstitial is requested here, but nothing in this class calls Show on it; only
-			// the close handler reports back to the caller.
+			// The interstitial is shown once loaded; its close handler reports back to the caller.
 			m_tInterstitialAd = new InterstitialAd(AdUnitId);
 			AdRequest request = new AdRequest.Builder().Build();
 			m_tInterstitialAd.LoadAd(request);
 			m_tInterstitialAd.OnAdLoaded += this.HandleOnAdLoaded;
+			m_tInterstitialAd.OnAdLoaded += this.HandleOnInterstitialLoaded;
 			m_tInterstitialAd.OnAdFailedToLoad += this.HandleOnAdFailedToLoad;
 			m_tInterstitialAd.OnAdClosed += HandleOnInterstitialClosed;
 	    }
@@ -147,6 +148,7 @@ namespace UnityShared.Ads
 		    if (m_tRewardVideoAd != null && m_tRewardVideoAd.IsLoaded())
 		    {
 				Debug.Log(string.Format("UnityShared.Ads: Showing reward video Ad '{0}'.", AdUnitId));
+			   m_bRewardVideoRewarded = false;
 			   m_tRewardVideoAd.Show();
 			   // Removing before adding keeps exactly one subscription of each handler across
 			   // repeated shows.
@@ -176,6 +178,11 @@ namespace UnityShared.Ads
             Debug.Log("UnityShared.Ads: OnAdFailedToLoad event received. " + args.Message);
         }
 
+	    public void HandleOnInterstitialLoaded(object sender, System.EventArgs e)
+		{
+			m_tInterstitialAd.Show();
+		}
+
 	    public void HandleOnInterstitialClosed(object sender, System.EventArgs e)
 		{
 	    	Debug.Log("UnityShared.Ads: HandleOnInterstitialClosed.");
@@ -184,13 +191,13 @@ namespace UnityShared.Ads
         }
         
         /// <summary>
-        /// The close handler reports with the default Failed result, so a rewarded viewing fires
-        /// the callback twice: Finished from the reward handler and then Failed on close.
+        /// A close without a reward reports the default Failed result; a rewarded viewing has
+        /// already reported Finished from the reward handler.
         /// </summary>
         public void HandleOnRewardVideoClosed(object sender, System.EventArgs e)
         {
     	    Debug.Log("UnityShared.Ads: HandleOnRewardVideoClosed.");
-    	    if (m_tRewardVideoCallback != null)
+    	    if (m_tRewardVideoCallback != null && !m_bRewardVideoRewarded)
     	    {
     		    RewardVideoEventArgs data = new RewardVideoEventArgs();
     		    m_tRewardVideoCallback(data);
@@ -200,6 +207,7 @@ namespace UnityShared.Ads
         public void HandleOnRewardVideoRewarded(object sender, Reward e)
         {
 	        Debug.Log(string.Format("UnityShared.Ads: HandleOnRewardVideoRewarded. {0} {1}", e.Type, e.Amount));
+			m_bRewardVideoRewarded = true;
 			if (m_tRewardVideoCallback != null)
 			{
 				RewardVideoEventArgs data = new RewardVideoEventArgs();

@@ -206,14 +206,11 @@ namespace UnityShared.Analytics
 				try
 				{
 					BinaryFormatter bf = new BinaryFormatter(); // utilities to binary serialize and deserialize your data
-					FileStream file = File.Open(Application.persistentDataPath + "/Analytics/analyticsData.dat", FileMode.Open);
-					data = (AnalyticsData)bf.Deserialize(file); // deserialize your file from file system into memory
-					// Init runs only for loaded data, so a fresh object has not been initialized
-					// and the caller must call Init itself.
-					data.Init();
-					// If Deserialize or Init throws, this Close is skipped and the file stays
-					// open.
-					file.Close(); // close file stream because we no longer need it since our data is loaded.
+					// The file is closed whatever happens, so the save that follows can write it.
+					using (FileStream file = File.Open(Application.persistentDataPath + "/Analytics/analyticsData.dat", FileMode.Open))
+					{
+						data = (AnalyticsData)bf.Deserialize(file); // deserialize your file from file system into memory
+					}
 				}
 				catch( Exception e)
 				{
@@ -221,6 +218,8 @@ namespace UnityShared.Analytics
 					Debug.LogError(e.Message);
 				}
 			}
+			// Every session's data is initialised, whether it was loaded or fresh.
+			data.Init();
 		}
     }
 }

@@ -9,6 +9,7 @@ public class AETestDummyEvent : AnalyticEvent
 {
 	public AETestDummyEvent()
 	{
+		m_eventName = "TestDummyEvent";
 	}
 
 	override public void BuildEvent()
@@ -16,8 +17,6 @@ public class AETestDummyEvent : AnalyticEvent
 		base.BuildEvent();
 
 		AnalyticsManager analyticsMan = AnalyticsManager.Get();
-		
-		m_eventName = "TestDummyEvent";
 
 
 		AnalyticEventMetadata metaDataMS = analyticsMan.m_analyticsData.GetAnalyticEventMetadata();
