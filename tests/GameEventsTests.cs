@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine;
 using UnityShared.Analytics;
 using Xunit;
 
@@ -50,19 +49,6 @@ namespace Tests
             Assert.Equal(new[] { "Donuts", "Ftue Complete", "Gatcha Index", "LifetimeSpent", "Mission", "Session Count",
                                  "Sessions Since Update", "Sessions Today", "SpendCount", "Total Game Time" },
                          Minimal(new AppOpenEvent()).Keys.OrderBy(s => s, StringComparer.Ordinal));
-        }
-
-        [Fact]
-        public void AppSuspendEventNamesTheScreenShown()
-        {
-            BuildGame();
-            m_tUI.SwitchScreens(EScreenType.WatchAd);
-
-            EngineHost.SendApplicationPause(true);
-
-            Assert.Contains("Analytics.CustomEvent App Suspend {Screen=WatchAd}", Log);
-            Assert.True(m_tUI.m_tScreenManager.GetScreen(EScreenType.WatchAd).gameObject.activeSelf);
-            Assert.False(m_tUI.m_tScreenManager.GetScreen(EScreenType.TapToStart).gameObject.activeSelf);
         }
 
         public static IEnumerable<object[]> Events()

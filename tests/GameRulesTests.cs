@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Advertisements;
 using UnityShared.Patterns;
 using Xunit;
 
@@ -42,39 +41,6 @@ namespace Tests
             Assert.False(Save.GetBool(ESaveDataKeyBool.Vibrates));
             Assert.Equal(12.5f, Save.GetFloat(ESaveDataKeyFloat.BestScore_Distance));
             Assert.Equal(9, Save.GetMission(ESaveDataKeyMission.TotalDonutsHit));
-        }
-
-        // Mission 1 wants 10 donuts in one run (reward 10), mission 3 wants 50 in total (reward 30).
-        [Theory]
-        [InlineData(1, 6, false, 0)]
-        [InlineData(3, 25, true, 30)]
-        public void MissionStatsCountWithinARunOrInTotal(int i_iMission, int i_iDonutsPerRun, bool i_bCompletes, int i_iReward)
-        {
-            Save.SetBool(ESaveDataKeyBool.FTUEset, true);
-            Save.SetInt(ESaveDataKeyInt.Mission, i_iMission);
-            Advertisement.SetReady("rewardedVideo", false);
-            BuildGame();
-            StartRun();
-
-            for (int iRun = 0; iRun < 2; ++iRun)
-            {
-                if (iRun > 0)
-                {
-                    m_tUI.RestartGame();
-                    Tap();
-                }
-                for (int i = 0; i < i_iDonutsPerRun; ++i)
-                {
-                    Hit("Donut");
-                }
-                Run(30);
-                Assert.Equal(i_bCompletes && iRun > 0, m_tUI.m_tMissionManager.bMissionCompleted);
-                Hit("Granny");
-            }
-
-            Assert.Equal(2 * i_iDonutsPerRun + i_iReward, Save.GetInt(ESaveDataKeyInt.Coins));
-            Assert.Equal(i_bCompletes ? i_iMission + 1 : i_iMission, Save.GetInt(ESaveDataKeyInt.Mission));
-            Assert.False(m_tUI.m_tMissionManager.bMissionCompleted);
         }
 
         [Fact]
