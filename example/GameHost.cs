@@ -131,11 +131,7 @@ public class GameHost
 			values[ i ] = type.IsEnum ? Enum.Parse( type, i_tArgs[ i ] ) : Convert.ChangeType( i_tArgs[ i ], type, CultureInfo.InvariantCulture );
 		}
 
-		object result = method.Invoke( component, values );
-		if( result is IEnumerator )
-		{
-			( (MonoBehaviour)component ).StartCoroutine( (IEnumerator)result );
-		}
+		method.Invoke( component, values );
 	}
 
 	/// <summary>

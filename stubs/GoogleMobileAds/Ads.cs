@@ -45,24 +45,26 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class InterstitialAd
+    /// <summary>
+    /// What the interstitial and the rewarded video share: a load completes on the next frame; a
+    /// show, when loaded, plays the ad on the frame after.
+    /// </summary>
+    public abstract class FullScreenAd
     {
-        private readonly string m_sAdUnitId;
+        // An ad lives as long as its runner: after EngineHost.Reset a fresh one is made.
+        internal readonly AdRunner m_tRunner = AdRunner.Get();
         private bool m_bLoaded;
+        private string m_sAdUnitId;
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdClosed;
 
-        public InterstitialAd(string adUnitId)
+        private protected void Load(string i_sAdUnitId)
         {
-            m_sAdUnitId = adUnitId;
-        }
-
-        public void LoadAd(AdRequest request)
-        {
-            Debug.Log("GoogleMobileAds: InterstitialAd.LoadAd '" + m_sAdUnitId + "'");
-            AdRunner.Get().NextFrame(() =>
+            m_sAdUnitId = i_sAdUnitId;
+            Debug.Log("GoogleMobileAds: " + GetType().Name + ".LoadAd '" + m_sAdUnitId + "'");
+            m_tRunner.NextFrame(() =>
             {
                 m_bLoaded = true;
                 OnAdLoaded?.Invoke(this, EventArgs.Empty);
@@ -83,28 +85,41 @@ namespace GoogleMobileAds.Api
             {
                 return;
             }
-            Debug.Log("GoogleMobileAds: InterstitialAd.Show '" + m_sAdUnitId + "'");
+            Debug.Log("GoogleMobileAds: " + GetType().Name + ".Show '" + m_sAdUnitId + "'");
             m_bLoaded = false;
-            AdRunner.Get().NextFrame(() => OnAdClosed?.Invoke(this, EventArgs.Empty));
+            m_tRunner.NextFrame(Play);
+        }
+
+        // The viewing, watched to the end.
+        private protected virtual void Play()
+        {
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
 
-    public class RewardBasedVideoAd
+    public class InterstitialAd : FullScreenAd
+    {
+        private readonly string m_sAdUnitId;
+
+        public InterstitialAd(string adUnitId)
+        {
+            m_sAdUnitId = adUnitId;
+        }
+
+        public void LoadAd(AdRequest request)
+        {
+            Load(m_sAdUnitId);
+        }
+    }
+
+    public class RewardBasedVideoAd : FullScreenAd
     {
         private static RewardBasedVideoAd s_tInstance;
-        // The instance lives as long as its runner: after EngineHost.Reset a fresh one is made.
-        private readonly AdRunner m_tRunner;
-        private bool m_bLoaded;
-        private string m_sAdUnitId;
 
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<Reward> OnAdRewarded;
 
         private RewardBasedVideoAd()
         {
-            m_tRunner = AdRunner.Get();
         }
 
         public static RewardBasedVideoAd Instance
@@ -121,36 +136,14 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            m_sAdUnitId = adUnitId;
-            Debug.Log("GoogleMobileAds: RewardBasedVideoAd.LoadAd '" + adUnitId + "'");
-            m_tRunner.NextFrame(() =>
-            {
-                m_bLoaded = true;
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            });
+            Load(adUnitId);
         }
 
-        public bool IsLoaded()
+        // Rewarded, then closed.
+        private protected override void Play()
         {
-            return m_bLoaded;
-        }
-
-        /// <summary>
-        /// Does nothing unless loaded. The video is watched to the end: rewarded, then closed.
-        /// </summary>
-        public void Show()
-        {
-            if (!m_bLoaded)
-            {
-                return;
-            }
-            Debug.Log("GoogleMobileAds: RewardBasedVideoAd.Show '" + m_sAdUnitId + "'");
-            m_bLoaded = false;
-            m_tRunner.NextFrame(() =>
-            {
-                OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
-                OnAdClosed?.Invoke(this, EventArgs.Empty);
-            });
+            OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
+            base.Play();
         }
     }
 

@@ -139,46 +139,26 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A running routine: `yield return null` (or any other value) waits one frame, a yielded
-    /// IEnumerator runs nested, a yielded Coroutine is waited for.
+    /// A running routine: each yield waits one frame.
     /// </summary>
     public sealed class Coroutine
     {
-        private readonly Stack<IEnumerator> m_tStack = new Stack<IEnumerator>();
-        private Coroutine m_tWaitFor;
+        private readonly IEnumerator m_tRoutine;
         internal int m_iLastFrame;
         internal bool m_bDone;
 
         internal Coroutine(IEnumerator i_routine)
         {
-            m_tStack.Push(i_routine);
+            m_tRoutine = i_routine;
         }
 
         internal void Run()
         {
             m_iLastFrame = World.s_iFrame;
-            if (m_tWaitFor != null && !m_tWaitFor.m_bDone)
+            if (!m_bDone && !m_tRoutine.MoveNext())
             {
-                return;
+                m_bDone = true;
             }
-            m_tWaitFor = null;
-            while (!m_bDone && m_tStack.Count > 0)
-            {
-                IEnumerator tTop = m_tStack.Peek();
-                if (!tTop.MoveNext())
-                {
-                    m_tStack.Pop();
-                    continue;
-                }
-                if (tTop.Current is IEnumerator tNested)
-                {
-                    m_tStack.Push(tNested);
-                    continue;
-                }
-                m_tWaitFor = tTop.Current as Coroutine;
-                return;
-            }
-            m_bDone = true;
         }
     }
 }

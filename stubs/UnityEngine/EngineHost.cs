@@ -67,7 +67,6 @@ namespace UnityEngine
         {
             World.s_iFrame++;
             Time.deltaTime = i_deltaTime;
-            Time.time += i_deltaTime;
             Input.NewFrame();
             World.RunStarts();
             foreach (Component tComp in World.s_tComponents.ToArray())
@@ -165,7 +164,6 @@ namespace UnityEngine
             World.s_sSceneName = "";
             World.s_iFrame = 0;
             Time.deltaTime = 0f;
-            Time.time = 0f;
             Input.s_bHeld = false;
             Input.s_bWasHeld = false;
             Input.s_bDown = false;

@@ -17,22 +17,22 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         /// <summary>
-        /// A Transform subclass among the types (RectTransform) takes the place of the Transform.
+        /// A Transform subclass among the types (RectTransform) is made the object's Transform.
         /// </summary>
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
             m_bLoaded = !World.s_bBuilding;
             World.s_tObjects.Add(this);
-            Attach(new Transform());
+            Type tTransformType = Array.Find(components, i_type => typeof(Transform).IsAssignableFrom(i_type)) ?? typeof(Transform);
+            Attach((Transform)Activator.CreateInstance(tTransformType));
             foreach (Type tType in components)
             {
-                AddComponent(tType);
+                if (tType != tTransformType)
+                {
+                    AddComponent(tType);
+                }
             }
         }
 
@@ -123,26 +123,6 @@ namespace UnityEngine
 
         private Component AddComponent(Type i_type)
         {
-            if (typeof(Transform).IsAssignableFrom(i_type))
-            {
-                if (transform.GetType() == i_type || i_type == typeof(Transform))
-                {
-                    return transform;
-                }
-                // A RectTransform replaces the plain Transform, keeping its pose and family.
-                Transform tNew = (Transform)Activator.CreateInstance(i_type, true);
-                Transform tOld = transform;
-                tNew.TakeOver(tOld);
-                tNew.m_tGameObject = this;
-                m_tComponents[0] = tNew;
-                int iIndex = World.s_tComponents.IndexOf(tOld);
-                if (iIndex >= 0)
-                {
-                    World.s_tComponents[iIndex] = tNew;
-                }
-                tOld.m_bDestroyed = true;
-                return tNew;
-            }
             // Through a private constructor too (AnalyticsManager has one).
             Component tComp = (Component)Activator.CreateInstance(i_type, true);
             Attach(tComp);

@@ -36,11 +36,6 @@ namespace UnityEngine
             return !(i_a == i_b);
         }
 
-        public static implicit operator bool(Object i_obj)
-        {
-            return i_obj != null;
-        }
-
         public override bool Equals(object i_other)
         {
             return i_other is Object tOther ? this == tOther : i_other == null && m_bDestroyed;

@@ -19,7 +19,6 @@ namespace UnityEngine
     {
         public float fieldOfView { get; set; } = 60f;
         public float aspect { get; set; } = 1f;
-        public float nearClipPlane { get; set; } = 0.3f;
         public RenderTexture targetTexture { get; set; }
 
         // No renderer: nothing is drawn.
@@ -51,12 +50,7 @@ namespace UnityEngine
 
         public RenderTexture(int width, int height, int depth)
         {
-            this.width = width;
-            this.height = height;
         }
-
-        public int width { get; }
-        public int height { get; }
     }
 
     public class Texture2D : Object
@@ -76,23 +70,11 @@ namespace UnityEngine
         public int height { get; }
 
         /// <summary>
-        /// Copies the area of the active render texture to (destX, destY). Nothing renders into
-        /// it here, so what is read is blank (transparent black).
+        /// Nothing renders into the active render texture here: what it would copy is blank, as
+        /// the pixels already are.
         /// </summary>
         public void ReadPixels(Rect source, int destX, int destY)
         {
-            for (int y = 0; y < (int)source.height; ++y)
-            {
-                for (int x = 0; x < (int)source.width; ++x)
-                {
-                    int iX = destX + x;
-                    int iY = destY + y;
-                    if (iX >= 0 && iX < width && iY >= 0 && iY < height)
-                    {
-                        Array.Clear(m_tPixels, (iY * width + iX) * 4, 4);
-                    }
-                }
-            }
         }
 
         /// <summary>
@@ -230,7 +212,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool mute { get; set; }
-        public bool loop { get; set; }
         public bool isPlaying { get; private set; }
 
         public void Play()

@@ -8,7 +8,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float time { get; internal set; }
     }
 
     public static class Input
@@ -87,11 +86,6 @@ namespace UnityEngine
     {
         internal static System.Random s_tRandom = new System.Random();
 
-        public static float value
-        {
-            get { return (float)s_tRandom.NextDouble(); }
-        }
-
         // Both ends included.
         public static float Range(float minInclusive, float maxInclusive)
         {
@@ -121,22 +115,16 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : Attribute
     {
-        public readonly string header;
-
         public HeaderAttribute(string header)
         {
-            this.header = header;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class TooltipAttribute : Attribute
     {
-        public readonly string tooltip;
-
         public TooltipAttribute(string tooltip)
         {
-            this.tooltip = tooltip;
         }
     }
 }
@@ -148,9 +136,6 @@ namespace UnityEngine.Serialization
     {
         public FormerlySerializedAsAttribute(string oldName)
         {
-            this.oldName = oldName;
         }
-
-        public string oldName { get; }
     }
 }

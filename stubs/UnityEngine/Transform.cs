@@ -42,35 +42,15 @@ namespace UnityEngine
             set { m_qLocalRotation = m_tParent == null ? value : Quaternion.Inverse(m_tParent.rotation) * value; }
         }
 
-        public Vector3 lossyScale
+        internal Vector3 lossyScale
         {
             get { return m_tParent == null ? m_vLocalScale : Vector3.Scale(m_tParent.lossyScale, m_vLocalScale); }
-        }
-
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
         }
 
         public Transform parent
         {
             get { return m_tParent; }
             set { SetParent(value, true); }
-        }
-
-        public int childCount
-        {
-            get { return m_tChildren.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return m_tChildren[index];
         }
 
         public void SetParent(Transform parent)
@@ -125,23 +105,6 @@ namespace UnityEngine
         public void Rotate(float xAngle, float yAngle, float zAngle)
         {
             m_qLocalRotation = Quaternion.Normalize(m_qLocalRotation * Quaternion.Euler(xAngle, yAngle, zAngle));
-        }
-
-        internal void TakeOver(Transform i_old)
-        {
-            m_vLocalPosition = i_old.m_vLocalPosition;
-            m_qLocalRotation = i_old.m_qLocalRotation;
-            m_vLocalScale = i_old.m_vLocalScale;
-            m_tParent = i_old.m_tParent;
-            if (m_tParent != null)
-            {
-                m_tParent.m_tChildren[m_tParent.m_tChildren.IndexOf(i_old)] = this;
-            }
-            m_tChildren.AddRange(i_old.m_tChildren);
-            foreach (Transform tChild in m_tChildren)
-            {
-                tChild.m_tParent = this;
-            }
         }
     }
 

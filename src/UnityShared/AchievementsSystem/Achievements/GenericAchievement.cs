@@ -18,7 +18,6 @@ namespace UnityShared.AchievementsSystem.Achievements
         private string m_sAchievedDescription;
         private int m_iNumSteps;
         private int m_iStepProgress;
-        private bool m_bCompleted;
 
         public GenericAchievement(AchievementTypeID i_achievementTypeID, string i_sPlatformAchievementID,
                                   AchievementVisibilityTypeID i_eVisibility, string i_sName, string i_sDescription,
@@ -32,7 +31,6 @@ namespace UnityShared.AchievementsSystem.Achievements
             m_sAchievedDescription = i_sAchievedDescription;
             m_iNumSteps = i_iNumSteps;
             m_iStepProgress = 0;
-            m_bCompleted = false;
         }
 
         /// <summary>
@@ -48,7 +46,6 @@ namespace UnityShared.AchievementsSystem.Achievements
             m_sAchievedDescription = i_toCopy.m_sAchievedDescription;
             m_iNumSteps = i_toCopy.m_iNumSteps;
             m_iStepProgress = i_toCopy.m_iStepProgress;
-            m_bCompleted = i_toCopy.m_bCompleted;
         }
 
         public AchievementTypeID GetAchievementTypeID()
@@ -63,7 +60,7 @@ namespace UnityShared.AchievementsSystem.Achievements
 
         public bool IsCompleted()
         {
-            return m_bCompleted;
+            return m_iStepProgress >= m_iNumSteps;
         }
 
         /// <summary>
@@ -74,10 +71,6 @@ namespace UnityShared.AchievementsSystem.Achievements
             if (m_iStepProgress < m_iNumSteps)
             {
                 ++m_iStepProgress;
-            }
-            if (m_iStepProgress >= m_iNumSteps)
-            {
-                m_bCompleted = true;
             }
         }
 
