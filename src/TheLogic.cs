@@ -1293,14 +1293,15 @@ public class TheLogic : MonoBehaviour
 		}
 		
 		
-		// Don't trigger game over event if the game over event was the middle.
+		bGameOver = true;
+		currSkidTime = 0.0f;
+		percentageComplete = 0.0f;
+		bSkidding = false;
+
+		// Don't trigger game over event if the game over event was the middle: GameOverCountdown
+		// ends that run, on this frame before or after this.
 		if( !bHitMiddle )
 		{
-			bGameOver = true;
-			currSkidTime = 0.0f;
-			percentageComplete = 0.0f;
-			bSkidding = false;
-			
 			if( !bFtueActive )
 			{
 				GOreason = "Boundry";
@@ -1311,6 +1312,7 @@ public class TheLogic : MonoBehaviour
 				ftueCont.RestartFTUE();
 			}
 		}
+		bHitMiddle = false;
 	}
 	
 	IEnumerator GameOverCountdown()
@@ -1323,7 +1325,6 @@ public class TheLogic : MonoBehaviour
 		}
 
 		// Reset vars and such.
-		bHitMiddle = false;
 		currGameOverDelay = 0f;
 		desiredSkidTime = spinTimeToRemember;
 		

@@ -193,7 +193,7 @@ namespace Tests
             Assert.False(Logic.bGameOver);
         }
 
-        // The middle's text is left out: its spin ends the run a second time, as the edge.
+        // The middle hit names no reason, so its text is left as it was.
         [Theory]
         [InlineData(GRANNY, "GOgranny")]
         [InlineData("hit Barrel", "GOgranny")]
@@ -212,6 +212,20 @@ namespace Tests
                 Assert.Contains(Logic.GOexplain.text, (string[])m_tHost.ReadMember("TheLogic." + i_sTexts));
             }
             Assert.Equal(i_sTexts != null, Logic.productionOffice.activeSelf);
+        }
+
+        [Fact]
+        public void AMiddleHitEndsTheRunOnceAndTheNextRunSteers()
+        {
+            StartRun();
+
+            Do("click TheLogic.TriggerMiddleGameOver; frames 150");
+            Assert.Single(Log.Split('\n'), s => s.Contains("Analytics.CustomEvent Game End"));
+
+            Do("click UI_Controller.RestartGame", TAP);
+            float fOut = Logic.Ball.transform.localPosition.x;
+            Do("hold 10");
+            Assert.True(Logic.Ball.transform.localPosition.x < fOut);
         }
 
         [Theory]
