@@ -1,9 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityShared.Analytics;
 
 /// <summary>
-/// The car shop: shows a car turning on its stand, browses the cars and picks one to drive.
+/// The car shop: shows a car turning on its stand, browses the cars, unlocks the next one for coins
+/// and picks an unlocked one to drive. A car is unlocked when its index is at most the saved
+/// CurrentGatchaIndex, so car 0 is had from the start.
 /// </summary>
 public class UI_CharacterStoreManager : MonoBehaviour
 {
@@ -15,6 +18,9 @@ public class UI_CharacterStoreManager : MonoBehaviour
 	public bool								bEnlarging = false;
 	public float							scaleTime = 0.3f;
 	public float							rotateSpeed = 45f;
+
+	[Header( "Shop prices" )]
+	public int								gatchaPrice = 100;
 
 	private bool							m_bRotating = false;
 
@@ -88,11 +94,30 @@ public class UI_CharacterStoreManager : MonoBehaviour
 		logic.SwapCar( TheLogic.CarType.e_Shop, ( i_iCarNum + numCars ) % numCars );
 	}
 
-	// Button: drive the car shown.
+	// Button: unlock the next car for gatchaPrice coins and show it.
+	public void BuyGatcha()
+	{
+		int carNum = SaveData.Instance.GetInt( ESaveDataKeyInt.CurrentGatchaIndex ) + 1;
+		int coins = SaveData.Instance.GetInt( ESaveDataKeyInt.Coins );
+
+		if( carNum < m_tAllHorseProperties.Count && coins >= gatchaPrice )
+		{
+			SaveData.Instance.SetInt( ESaveDataKeyInt.Coins, coins - gatchaPrice );
+			SaveData.Instance.SetInt( ESaveDataKeyInt.CurrentGatchaIndex, carNum );
+			ShowCar( carNum );
+
+			AnalyticsManager.Get().SendEvent( new CarUnlockedEvent( m_tAllHorseProperties[ carNum ].m_sName, "Gatcha", carNum + 1 ) );
+		}
+	}
+
+	// Button: drive the car shown, if it is unlocked.
 	public void PickCar()
 	{
-		logic.SwapCar( TheLogic.CarType.e_Gameplay, logic.currentShopCarNum );
-		SaveData.Instance.SetInt( ESaveDataKeyInt.CurrentCar, logic.CurrentGameCarNum );
+		if( logic.currentShopCarNum <= SaveData.Instance.GetInt( ESaveDataKeyInt.CurrentGatchaIndex ) )
+		{
+			logic.SwapCar( TheLogic.CarType.e_Gameplay, logic.currentShopCarNum );
+			SaveData.Instance.SetInt( ESaveDataKeyInt.CurrentCar, logic.CurrentGameCarNum );
+		}
 	}
 
 	// Button.

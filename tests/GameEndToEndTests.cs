@@ -379,8 +379,9 @@ namespace Tests
         }
 
         [Fact]
-        public void TheShopOpensBrowsesPicksAndCloses()
+        public void TheShopSellsTheNextCarForCoinsWhichCanThenBePicked()
         {
+            Save.SetInt(ESaveDataKeyInt.Coins, 130);
             Launch();
 
             Do("click UI_CharacterStoreManager.OpenStore");
@@ -391,8 +392,15 @@ namespace Tests
             Assert.Equal(1f, Logic.currentShopCar.transform.localScale.x);
             Assert.NotEqual(Quaternion.identity, Logic.currentShopCar.transform.localRotation);
 
-            Do("click UI_CharacterStoreManager.NextCar", "click UI_CharacterStoreManager.PickCar");
+            Do("click UI_CharacterStoreManager.BuyGatcha");
+            Assert.Equal(30, Save.GetInt(ESaveDataKeyInt.Coins));
+            Assert.Equal(1, Save.GetInt(ESaveDataKeyInt.CurrentGatchaIndex));
             Assert.Equal("Hatchback", Logic.currentShopCar.name);
+            Assert.Single(Log.Split('\n'), s => s.Contains("Analytics.CustomEvent CarUnlocked {CarsOwned=2, ID=Hatchback, Type=Gatcha}"));
+            Do("frames 7200");
+            Assert.Equal(1, SavedProgress(TG_AchievementTypeIDs.Unlock1));
+
+            Do("click UI_CharacterStoreManager.PickCar");
             Assert.Equal("Hatchback", Logic.CurrentCarController.m_sName);
             Assert.Equal(1, Save.GetInt(ESaveDataKeyInt.CurrentCar));
 
@@ -400,6 +408,28 @@ namespace Tests
             Assert.Equal(EScreenType.TapToStart, Screen);
             Assert.True(Logic.currentShopCar == null);
             Assert.False(Logic.shopCarCamera.activeSelf);
+        }
+
+        [Fact]
+        public void TheShopSellsNothingWithoutTheCoinsOrACarLeftAndPicksNoLockedCar()
+        {
+            Save.SetInt(ESaveDataKeyInt.Coins, 99);
+            Launch();
+
+            Do("click UI_CharacterStoreManager.OpenStore", "click UI_CharacterStoreManager.BuyGatcha");
+            Assert.Equal(99, Save.GetInt(ESaveDataKeyInt.Coins));
+            Assert.Equal(0, Save.GetInt(ESaveDataKeyInt.CurrentGatchaIndex));
+            Assert.Equal("Banger", Logic.currentShopCar.name);
+
+            Do("click UI_CharacterStoreManager.NextCar", "click UI_CharacterStoreManager.PickCar");
+            Assert.Equal("Banger", Logic.CurrentCarController.m_sName);
+            Assert.Equal(0, Save.GetInt(ESaveDataKeyInt.CurrentCar));
+
+            Save.SetInt(ESaveDataKeyInt.CurrentGatchaIndex, 2);
+            Save.SetInt(ESaveDataKeyInt.Coins, 1000);
+            Do("click UI_CharacterStoreManager.BuyGatcha");
+            Assert.Equal(1000, Save.GetInt(ESaveDataKeyInt.Coins));
+            Assert.DoesNotContain("CarUnlocked", Log);
         }
 
         [Fact]
