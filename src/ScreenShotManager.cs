@@ -37,6 +37,8 @@ public class ScreenShotManager : MonoBehaviour {
         RenderTexture renTex = new RenderTexture(resWidth, resHeight, 24);
         screenShotCamera.targetTexture = renTex;
 
+        // The previous screen shot's texture goes before a new one is made.
+        Destroy(screenShot);
         screenShot = new Texture2D(resWidth, resHeight, TextureFormat.ARGB32, false);
 
         screenShotCamera.Render();

@@ -629,7 +629,7 @@ public class TheLogic : MonoBehaviour
 				if( !bFtueActive )
 					spawnPoint = FindCaravanSpawnPoint( caravanSpawnController );
 				else
-					spawnPoint = UnityEngine.Random.Range( 0, ftueCont.FtueAcceptableCaravanSpawnPoints.Length - 1 );
+					spawnPoint = UnityEngine.Random.Range( 0, ftueCont.FtueAcceptableCaravanSpawnPoints.Length );
 
 				// -1 means no lane is ready. CheckToSpawn still resets its timer, so the attempt
 				// is skipped until the next threshold.
@@ -928,7 +928,8 @@ public class TheLogic : MonoBehaviour
     }
 
 	/// <summary>
-	/// Clears the moving hazards but keeps the donuts, chalk, score and soft currency, then resumes
+	/// Clears the moving hazards and the barrels, which StartGameNow places again, but keeps the
+	/// donuts, chalk, score and soft currency, then resumes
 	/// without resetting them.
 	/// </summary>
 	public void ExtraChance()
@@ -939,6 +940,10 @@ public class TheLogic : MonoBehaviour
 		ClearList( grannyList );
 		ClearList( baddyList );
 		ClearList( caravanList );
+
+		if( bCreateBarrels ){
+			ClearList( barrelList );
+		}
 
 		bGameOver = false;
 		movementBuffer = 0.0f;
