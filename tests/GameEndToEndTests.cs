@@ -249,15 +249,18 @@ namespace Tests
             Assert.Equal(1, SavedProgress(TG_AchievementTypeIDs.Caravancarnage));
         }
 
-        [Fact]
-        public void RestartClearsTheRunBehindAnInterstitial()
+        [Theory]
+        [InlineData(true, "Advertisement.Show video: Finished")]
+        [InlineData(false, "Failed to show interstitial as it wasn't ready.")]
+        public void RestartClearsTheRunBehindAnInterstitial(bool i_bAdReady, string i_sAdLog)
         {
             StartRun();
             Do(SMASH, DONUT, GRANNY);
+            Advertisement.SetReady("video", i_bAdReady);
 
             Do("click UI_Controller.RestartGame", "frames 1");
 
-            Assert.Contains("Advertisement.Show video: Finished", Log);
+            Assert.Contains(i_sAdLog, Log);
             Assert.Equal(EScreenType.CoreGame, Screen);
             Assert.False(Logic.bGameOver);
             Assert.Equal(0, Logic.Score);

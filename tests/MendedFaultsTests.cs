@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityShared.Ads;
@@ -34,6 +35,21 @@ namespace Tests
             Assert.Equal(1, AnalyticsManager.Get().m_analyticsData.sessionCount);
             AnalyticsData.LoadAnalyticsData(out AnalyticsData saved);
             Assert.Equal(1, saved.sessionCount);
+        }
+
+        [Fact]
+        public void ASessionStartsUnderALocaleWithCommaDecimals()
+        {
+            CultureInfo tOldCulture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+            try
+            {
+                Assert.Equal(1, AnalyticsManager.Get().m_analyticsData.sessionCount);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = tOldCulture;
+            }
         }
 
         /// <summary>

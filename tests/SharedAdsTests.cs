@@ -58,16 +58,19 @@ namespace Tests
             AdManager ads = MakeAdManager(false);
             Advertisement.SetReady("video", i_bReady);
             Advertisement.SetReady("rewardedVideo", i_bReady);
-            int callbacks = 0;
-            ads.SetInterstitialCallback(i_tArgs => callbacks++);
-            ads.SetRewardVideoCallback(i_tArgs => callbacks++);
+            int interstitials = 0;
+            int rewards = 0;
+            ads.SetInterstitialCallback(i_tArgs => interstitials++);
+            ads.SetRewardVideoCallback(i_tArgs => rewards++);
 
             bool available = ads.isAdAvailable(EAdType.Reward, EAdService.UnityAds);
             ads.ShowAd(EAdType.Interstital, EAdService.UnityAds);
             ads.ShowAd(EAdType.Reward, EAdService.UnityAds);
 
             Assert.Equal(i_bReady, available);
-            Assert.Equal(i_bReady ? 2 : 0, callbacks);
+            // An interstitial can't be asked for first, so one that isn't ready still reports back.
+            Assert.Equal(1, interstitials);
+            Assert.Equal(i_bReady ? 1 : 0, rewards);
         }
 
         [Fact]
@@ -99,12 +102,14 @@ namespace Tests
             AdManager ads = MakeAdManager(true);
 
             ads.SetBannerPosition(i_ePlaced);
+            ads.ShowAd(EAdType.Banner, EAdService.GoogleAdMob);
             bool shown = ads.ShowAd(EAdType.Banner, EAdService.GoogleAdMob);
             ads.HideBannerAd(EAdService.GoogleAdMob);
 
             Assert.True(shown);
             Assert.Contains("BannerView.LoadAd 'banner-unit' at " + i_eShownAt, Log);
-            Assert.Contains("BannerView.Destroy 'banner-unit'", Log);
+            // The banner shown again takes the place of the first, which is destroyed.
+            Assert.Equal(2, Log.Split("BannerView.Destroy 'banner-unit'").Length - 1);
         }
 
         [Fact]

@@ -51,6 +51,8 @@ namespace Tests
 
             Assert.NotSame(first, second);
             Assert.Equal(2, second.m_analyticsData.sessionCount);
+            // The second session falls on the same day.
+            Assert.Equal(1, second.m_analyticsData.consecutiveDaysPlaying);
             AnalyticEventMetadata metaData = second.m_analyticsData.GetAnalyticEventMetadata();
             Assert.Equal(1, metaData.GetTriggeredLifetime());
             Assert.Equal(0, metaData.GetTriggeredThisSession());

@@ -55,6 +55,8 @@ namespace GoogleMobileAds.Api
         internal readonly AdRunner m_tRunner = AdRunner.Get();
         private bool m_bLoaded;
         private string m_sAdUnitId;
+        // A destroyed ad raises no more events.
+        private protected bool m_bDestroyed;
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
@@ -66,8 +68,11 @@ namespace GoogleMobileAds.Api
             Debug.Log("GoogleMobileAds: " + GetType().Name + ".LoadAd '" + m_sAdUnitId + "'");
             m_tRunner.NextFrame(() =>
             {
-                m_bLoaded = true;
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
+                if (!m_bDestroyed)
+                {
+                    m_bLoaded = true;
+                    OnAdLoaded?.Invoke(this, EventArgs.Empty);
+                }
             });
         }
 
@@ -93,7 +98,10 @@ namespace GoogleMobileAds.Api
         // The viewing, watched to the end.
         private protected virtual void Play()
         {
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
+            if (!m_bDestroyed)
+            {
+                OnAdClosed?.Invoke(this, EventArgs.Empty);
+            }
         }
     }
 
@@ -109,6 +117,12 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request)
         {
             Load(m_sAdUnitId);
+        }
+
+        public void Destroy()
+        {
+            Debug.Log("GoogleMobileAds: InterstitialAd.Destroy '" + m_sAdUnitId + "'");
+            m_bDestroyed = true;
         }
     }
 

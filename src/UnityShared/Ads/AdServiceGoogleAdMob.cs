@@ -97,8 +97,9 @@ namespace UnityShared.Ads
 			    string AdUnitId = m_AndroidBannerAdID;
 			    Debug.Log(string.Format("UnityShared.Ads: Showing banner Ad '{0}'.", AdUnitId));
 			    
-				// Each show creates a new BannerView; a banner already on screen is not destroyed
-				// first, so call ShowBanner(false) before showing another.
+				// Each show creates a new BannerView; a banner already on screen is destroyed first.
+				if (m_tBannerView != null)
+					m_tBannerView.Destroy();
 				m_tBannerView = new BannerView(AdUnitId, m_tAdSize, m_tAdPosition);
 				AdRequest request = new AdRequest.Builder().Build();
 				m_tBannerView.LoadAd(request);
@@ -124,6 +125,9 @@ namespace UnityShared.Ads
 			Debug.Log(string.Format("UnityShared.Ads: Showing interstitial Ad '{0}'.", AdUnitId));
 
 			// The interstitial is shown once loaded; its close handler reports back to the caller.
+			// An earlier interstitial is destroyed before it is replaced.
+			if (m_tInterstitialAd != null)
+				m_tInterstitialAd.Destroy();
 			m_tInterstitialAd = new InterstitialAd(AdUnitId);
 			AdRequest request = new AdRequest.Builder().Build();
 			m_tInterstitialAd.LoadAd(request);

@@ -44,8 +44,8 @@ namespace UnityShared.Ads
 	    {
 		    if (Advertisement.IsReady("video"))
 		    {
-			    // The callback is stored only when an ad is ready, so if it is not ready the
-			    // caller is never called back.
+			    // The callback is stored only when an ad is ready; if it is not ready the caller
+			    // is called back at once.
 			    m_tInterstitialCallback = callback;
 
 			    var options = new ShowOptions
@@ -58,6 +58,8 @@ namespace UnityShared.Ads
 		    else
 		    {
 				Debug.Log(string.Format("UnityShared.Ads: Failed to show interstitial as it wasn't ready."));
+				if (callback != null)
+					callback(new EventArgs());
 		    }
 	    }
 	    

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -115,7 +116,10 @@ namespace UnityShared.Analytics
 			if (firstVersion == null)
 				firstVersion = Application.version;
 			//  if version has changed reset sessions since update
-			float curVersion = float.Parse(Application.version);
+			// Only the major and minor numbers are compared, read alike in every locale: for
+			// example, "1.2.3" is read as 1.2.
+			string[] versionParts = (Application.version + ".0").Split('.');
+			float curVersion = float.Parse(versionParts[0] + "." + versionParts[1], CultureInfo.InvariantCulture);
 			if (curVersion > lastGameVersion)
 			{
 				sessionsSinceUpdate = 0;
@@ -127,7 +131,9 @@ namespace UnityShared.Analytics
 			// still counts as a consecutive day.
 			if (tDiff.Days < 2)
 			{
-				consecutiveDaysPlaying = consecutiveDaysPlaying + 1;
+				// Only the day's first session adds a day.
+				if (sessionsToday == 0)
+					consecutiveDaysPlaying = consecutiveDaysPlaying + 1;
 			}
 			else
 			{

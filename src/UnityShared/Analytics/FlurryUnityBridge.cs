@@ -26,9 +26,11 @@ namespace UnityShared.Analytics
 		{
 			getContext();
 			// withLogEnabled returns the builder, so build is called on the returned object.
-			AndroidJavaObject flurryBuilder_HasLog_RetVal = flurryBuilder.Call<AndroidJavaObject>("withLogEnabled", true);
+			using (AndroidJavaObject flurryBuilder_HasLog_RetVal = flurryBuilder.Call<AndroidJavaObject>("withLogEnabled", true))
+			{
 						// the return of these like images that's not injective, so ignoring return
-			flurryBuilder_HasLog_RetVal.Call("build", playerActivityContext, i_connSettings.m_apiKey);
+				flurryBuilder_HasLog_RetVal.Call("build", playerActivityContext, i_connSettings.m_apiKey);
+			}
 		}
 	}
 
@@ -62,10 +64,14 @@ namespace UnityShared.Analytics
 			{
 				// The HashMap is cast to java.util.Map with Class.cast to match logEvent's Map
 				// parameter. The returned status is logged by its ordinal.
-				AndroidJavaObject logEvent_RetVal = jObj.CallStatic<AndroidJavaObject>("logEvent", i_eventTypeStringID, CastObj(jMap, "java.util.Map"));
-				AndroidJavaObject casted_logEvent_RetVal = CastObj(logEvent_RetVal, "com.flurry.android.FlurryEventRecordStatus");
-				int logEvent_RetVal_Idx = casted_logEvent_RetVal.Call<int>("ordinal");
-				Debug.Log("Flurry Agent LogEvent return value: '" + logEvent_RetVal_Idx + "'");
+				// The Java references made here are released once the status is logged.
+				using (AndroidJavaObject jMapCasted = CastObj(jMap, "java.util.Map"))
+				using (AndroidJavaObject logEvent_RetVal = jObj.CallStatic<AndroidJavaObject>("logEvent", i_eventTypeStringID, jMapCasted))
+				using (AndroidJavaObject casted_logEvent_RetVal = CastObj(logEvent_RetVal, "com.flurry.android.FlurryEventRecordStatus"))
+				{
+					int logEvent_RetVal_Idx = casted_logEvent_RetVal.Call<int>("ordinal");
+					Debug.Log("Flurry Agent LogEvent return value: '" + logEvent_RetVal_Idx + "'");
+				}
 			}
 		}
 	}
@@ -87,11 +93,13 @@ namespace UnityShared.Analytics
 		private AndroidJavaObject CastObj(AndroidJavaObject i_srcObj, String i_destClass)
 		{
 					// get java class
-			AndroidJavaClass jClsCls = new AndroidJavaClass("java.lang.Class");
+			using (AndroidJavaClass jClsCls = new AndroidJavaClass("java.lang.Class"))
 					// convert into android java class obj
-			AndroidJavaObject jDestCls = jClsCls.CallStatic<AndroidJavaObject>("forName", i_destClass);
+			using (AndroidJavaObject jDestCls = jClsCls.CallStatic<AndroidJavaObject>("forName", i_destClass))
+			{
 					// now dig up the cast func from the class itself
-			return jDestCls.Call<AndroidJavaObject>("cast", i_srcObj);
+				return jDestCls.Call<AndroidJavaObject>("cast", i_srcObj);
+			}
 		}
 
 	}
