@@ -361,7 +361,7 @@ public class TheLogic : MonoBehaviour
 		GameCamRef = TheCamera.GetComponent< UnityEngine.Camera >();
 
 		if( bDistanceScore ) {
-			bestDistanceDriven = (float)SaveData.Instance.GetFloat( ESaveDataKeyFloat.BestScore_Distance );
+			bestDistanceDriven = SaveData.Instance.GetFloat( ESaveDataKeyFloat.BestScore_Distance );
 			lastPosition = Ball.transform.position;
 		}
       
@@ -385,7 +385,7 @@ public class TheLogic : MonoBehaviour
 		UI_Controller.Instance.SwitchScreens( EScreenType.TapToStart );
 		// After a rewarded ad, the flow goes back through the tutorial check rather than straight
 		// into play.
-		UI_Controller.Instance.m_tActionRestartGameAfterAd = delegate( System.EventArgs EvenyArg )
+		UI_Controller.Instance.m_tActionRestartGameAfterAd = delegate( System.EventArgs EventArg )
 		{
 			ftueCont.CheckToShowFTUE();
 		};
@@ -418,7 +418,7 @@ public class TheLogic : MonoBehaviour
 			Vector3 targetPos = CentrePoint.transform.TransformPoint( Vector3.forward ) * barrelDistanceFromMiddle;
 			targetPos.y = 1.0f;
 			
-			GameObject newBarrel = Instantiate( barrelPrefab, targetPos, CentrePoint.transform.rotation ) as GameObject;
+			GameObject newBarrel = Instantiate( barrelPrefab, targetPos, CentrePoint.transform.rotation );
 
 			barrelList.Add( newBarrel );
 
@@ -586,18 +586,18 @@ public class TheLogic : MonoBehaviour
 				Vector3 donutPos = CentrePoint.transform.TransformPoint( Vector3.forward ) *
 				(UnityEngine.Random.Range( barrelDistanceFromMiddle + 1.0f, ( DriveableArea.transform.localScale.x + 2 ) / 2 ) );
 				donutPos.y = spawnHeight;
-            	GameObject newObj = Instantiate( DonutPrefab, donutPos, Quaternion.identity ) as GameObject;
-            	donutList.Add( newObj );
+            	GameObject newDonut = Instantiate( DonutPrefab, donutPos, Quaternion.identity );
+            	donutList.Add( newDonut );
 				break;
             case ObjectType.e_Granny:
 			
 				CentrePoint.transform.rotation = Quaternion.Euler( 0, UnityEngine.Random.Range( 0, 360 ), 0 );
 
 				Vector3 grannyPos = CentrePoint.transform.position;
-	            GameObject newObj1 = Instantiate( GrannyPrefab, grannyPos, CentrePoint.transform.rotation ) as GameObject;
-	            grannyList.Add( newObj1 );
+	            GameObject newGranny = Instantiate( GrannyPrefab, grannyPos, CentrePoint.transform.rotation );
+	            grannyList.Add( newGranny );
 	            
-	            GrannyWalk walk = ( GrannyWalk ) newObj1.GetComponent< GrannyWalk >();
+	            GrannyWalk walk = newGranny.GetComponent< GrannyWalk >();
 	            if( walk != null )
 	            {
 	                walk.logicRef = this;
@@ -605,11 +605,11 @@ public class TheLogic : MonoBehaviour
 	            }
                 break;
             case ObjectType.e_Baddy:
-	            Vector3 newPos1 = new Vector3( BaddySpawnPoint.transform.position.x, 0, BaddySpawnPoint.transform.position.z );
-	            GameObject newObj2 = Instantiate( BaddyPrefab, newPos1, BaddySpawnPoint.transform.rotation ) as GameObject;
-	            baddyList.Add( newObj2 );
+	            Vector3 baddyPos = new Vector3( BaddySpawnPoint.transform.position.x, 0, BaddySpawnPoint.transform.position.z );
+	            GameObject newBaddy = Instantiate( BaddyPrefab, baddyPos, BaddySpawnPoint.transform.rotation );
+	            baddyList.Add( newBaddy );
 			
-				BaddyWalk baddyWalk = ( BaddyWalk ) newObj2.GetComponent< BaddyWalk >();
+				BaddyWalk baddyWalk = newBaddy.GetComponent< BaddyWalk >();
 	            if( baddyWalk != null )
 	            {
 	                baddyWalk.logicRef = this;
@@ -620,8 +620,7 @@ public class TheLogic : MonoBehaviour
 			
 				CentrePoint.transform.rotation = Quaternion.Euler( 0, UnityEngine.Random.Range( 0, 360 ), 0 );
 				
-				Vector3 caravanPos;
-				GameObject newObj4;
+				GameObject newCaravanObject;
 
 				int spawnPoint;
 
@@ -636,16 +635,16 @@ public class TheLogic : MonoBehaviour
 				if( spawnPoint > -1 ){
 					
 					if( !bFtueActive ){
-						newObj4 = Instantiate( caravanPrefab, caravanSpawnList[ spawnPoint ].position, caravanSpawnList[ spawnPoint ].rotation ) as GameObject;
+						newCaravanObject = Instantiate( caravanPrefab, caravanSpawnList[ spawnPoint ].position, caravanSpawnList[ spawnPoint ].rotation );
 					}
 					else
 					{
-						newObj4 = Instantiate( caravanPrefab, caravanSpawnList[ ftueCont.FtueAcceptableCaravanSpawnPoints[ spawnPoint ] ].position, caravanSpawnList[ ftueCont.FtueAcceptableCaravanSpawnPoints[ spawnPoint ] ].rotation ) as GameObject;
+						newCaravanObject = Instantiate( caravanPrefab, caravanSpawnList[ ftueCont.FtueAcceptableCaravanSpawnPoints[ spawnPoint ] ].position, caravanSpawnList[ ftueCont.FtueAcceptableCaravanSpawnPoints[ spawnPoint ] ].rotation );
 						ftueCont.FtueCurrCaravans++;
 					}
-					caravanList.Add( newObj4 );
+					caravanList.Add( newCaravanObject );
 				
-					CaravanController newCaravan = ( CaravanController ) newObj4.GetComponent< CaravanController >();
+					CaravanController newCaravan = newCaravanObject.GetComponent< CaravanController >();
 					if( newCaravan != null )
 					{
 						newCaravan.Init( this );
@@ -756,7 +755,7 @@ public class TheLogic : MonoBehaviour
 						AudioStuff.Play( "TG_sfx_Collect_Donut" );
 						
 						// Always an impact.
-						GameObject newPoof = Instantiate( DonutExplosionPrefab, collided.transform.position, Quaternion.identity ) as GameObject;
+						Instantiate( DonutExplosionPrefab, collided.transform.position, Quaternion.identity );
 						
 						// Report the kill to mission manager.
 						UI_Controller.Instance.IncrementMission( ESaveDataKeyMission.DonutsHit, 1 );
@@ -812,8 +811,8 @@ public class TheLogic : MonoBehaviour
 						UI_Controller.Instance.IncrementMission( ESaveDataKeyMission.TotalRobbersHit, 1 );
 
 						// Leave a chalk outline where the baddy was hit.
-						GameObject newGlitterHit = Instantiate( ChalkOutlinePrefab, collided.transform.position, GrannySpawnPoint.transform.rotation ) as GameObject;
-						chalkList.Add( newGlitterHit );
+						GameObject newChalkOutline = Instantiate( ChalkOutlinePrefab, collided.transform.position, GrannySpawnPoint.transform.rotation );
+						chalkList.Add( newChalkOutline );
 						
 						AudioStuff.Play( "Beep" );
 						baddyList.Remove( collided );
@@ -847,7 +846,7 @@ public class TheLogic : MonoBehaviour
 						}
 						
 						// New! Do a grrrreat explosion here.
-						GameObject newExplosion = Instantiate( explosionPrefab, collided.transform.position, GrannySpawnPoint.transform.rotation ) as GameObject;
+						GameObject newExplosion = Instantiate( explosionPrefab, collided.transform.position, GrannySpawnPoint.transform.rotation );
 						ExplosionPrefabs explosionController = newExplosion.GetComponentInChildren< ExplosionPrefabs >();
 						explosionController.Init( DebrisManager );
 
@@ -859,8 +858,8 @@ public class TheLogic : MonoBehaviour
 				}
 				else
 				{
-					GameObject newExplosion1 = Instantiate( explosionPrefab, collided.transform.position, GrannySpawnPoint.transform.rotation ) as GameObject;
-					ExplosionPrefabs explosionController = newExplosion1.GetComponentInChildren< ExplosionPrefabs >();
+					GameObject newExplosion = Instantiate( explosionPrefab, collided.transform.position, GrannySpawnPoint.transform.rotation );
+					ExplosionPrefabs explosionController = newExplosion.GetComponentInChildren< ExplosionPrefabs >();
 					explosionController.Init( DebrisManager );
 
 					caravanList.Remove( collided );
@@ -895,7 +894,7 @@ public class TheLogic : MonoBehaviour
 			Destroy( SkidMarkLeft );
 		}
 
-		SkidMarkLeft = Instantiate( SkidMarksPrefab, LeftWheel.transform.position, LeftWheel.transform.rotation ) as GameObject;
+		SkidMarkLeft = Instantiate( SkidMarksPrefab, LeftWheel.transform.position, LeftWheel.transform.rotation );
 		SkidMarkLeft.transform.SetParent( LeftWheel.transform );
 
 
@@ -904,7 +903,7 @@ public class TheLogic : MonoBehaviour
 			Destroy( SkidMarkRight );
 		}
 
-		SkidMarkRight = Instantiate( SkidMarksPrefab, RightWheel.transform.position, RightWheel.transform.rotation ) as GameObject;
+		SkidMarkRight = Instantiate( SkidMarksPrefab, RightWheel.transform.position, RightWheel.transform.rotation );
 		SkidMarkRight.transform.SetParent( RightWheel.transform );
 	}
 
@@ -1076,7 +1075,7 @@ public class TheLogic : MonoBehaviour
 	
 	public void SpawnGameOverExplosion()
 	{
-		gameOverExplosion = Instantiate( GameOverExplosionPrefab, CentrePoint.transform.position, Quaternion.identity ) as GameObject;
+		gameOverExplosion = Instantiate( GameOverExplosionPrefab, CentrePoint.transform.position, Quaternion.identity );
 		AudioStuff.PlayNoDelay( "TG_GameOver_Explosion" );
 	}
 	
