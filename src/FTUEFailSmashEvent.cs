@@ -4,7 +4,7 @@ using UnityShared.Analytics;
 
 public class FTUEFailSmashEvent : AnalyticEvent
 {
-	private int		m_iCarvansSmashed = 0;
+	private int		m_iCaravansSmashed = 0;
 	private int		m_iSmashRetries = 0;
 	
 	/// <summary>
@@ -13,7 +13,7 @@ public class FTUEFailSmashEvent : AnalyticEvent
 	/// </summary>
 	public FTUEFailSmashEvent(int iCaravansSmashed, int iSmashRestarted)
 	{
-		m_iCarvansSmashed = iCaravansSmashed;
+		m_iCaravansSmashed = iCaravansSmashed;
 		m_iSmashRetries = iSmashRestarted;
 		
 		m_eventName  = "FTUE Fail Caravan Smash";
@@ -36,7 +36,7 @@ public class FTUEFailSmashEvent : AnalyticEvent
 	{
 		base.PushDataToDict(o_toFill);
 		
-		o_toFill.Add("Caravans Smashed", m_iCarvansSmashed );
+		o_toFill.Add("Caravans Smashed", m_iCaravansSmashed );
 		o_toFill.Add("Smash Retries", m_iSmashRetries );
 	}
 	

@@ -120,11 +120,11 @@ namespace UnityShared.Ads
 		    
 		    Debug.Log(string.Format("UnityShared.Ads: LoadAd({0}, {1}).", type, service));
 		    
-		    AdServiceBase servie = null;
-		    // A service listed in the enum but absent from the enabled list leaves servie null
+		    AdServiceBase adService = null;
+		    // A service listed in the enum but absent from the enabled list leaves adService null
 		    // here.
-		    m_tAdServiceDictionary.TryGetValue(service, out servie);
-		    if (servie == null)
+		    m_tAdServiceDictionary.TryGetValue(service, out adService);
+		    if (adService == null)
 		    {
 			    Debug.Log(string.Format("UnityShared.Ads: Could not load ad, {0} service not supported.", service));
 			    return;
@@ -132,13 +132,13 @@ namespace UnityShared.Ads
 		    switch (type)
 		    {
 			    case EAdType.Banner:
-				    servie.LoadBanner();
+				    adService.LoadBanner();
 				    break;
 			    case EAdType.Interstital:
-				    servie.LoadInterstitial();
+				    adService.LoadInterstitial();
 				    break;
 			    case EAdType.Reward:
-				    servie.LoadRewardVideo();
+				    adService.LoadRewardVideo();
 				    break;
 		    }
 	    }
@@ -153,9 +153,9 @@ namespace UnityShared.Ads
 		    if (service == EAdService.Noof)
 			    service = m_tEnabledServices[0].ServiceType;
 
-		    AdServiceBase servie = null;
-		    m_tAdServiceDictionary.TryGetValue(service, out servie);
-		    if (servie == null)
+		    AdServiceBase adService = null;
+		    m_tAdServiceDictionary.TryGetValue(service, out adService);
+		    if (adService == null)
 		    {
 			    Debug.Log(string.Format("UnityShared.Ads: ad is not availabe, {0} service not supported.", service));
 			    return false;
@@ -171,7 +171,7 @@ namespace UnityShared.Ads
 				    Debug.Log("UnityShared.Ads: Function not supported for interstital ads.");
 					return true;
 			    case EAdType.Reward:
-				    return servie.isRewardVideoAvailable();
+				    return adService.isRewardVideoAvailable();
 		    }
 		    return false;
 	    }
@@ -193,9 +193,9 @@ namespace UnityShared.Ads
 		    
 		    Debug.Log(string.Format("UnityShared.Ads: ShowAd({0}, {1}).", type, service));
 
-		    AdServiceBase servie = null;
-		    m_tAdServiceDictionary.TryGetValue(service, out servie);
-		    if (servie == null)
+		    AdServiceBase adService = null;
+		    m_tAdServiceDictionary.TryGetValue(service, out adService);
+		    if (adService == null)
 		    {
 			    Debug.Log(string.Format("UnityShared.Ads: Could not show ad, {0} service not supported.", service));
 				return false;
@@ -203,16 +203,16 @@ namespace UnityShared.Ads
 		    switch (type)
 		    {
 			    case EAdType.Banner:
-				    servie.ShowBanner(true);
+				    adService.ShowBanner(true);
 				    break;
 			    case EAdType.Interstital:
 				    // The callbacks stored here are handed over on every show, so
 				    // SetInterstitialCallback and SetRewardVideoCallback must be called beforehand
 				    // or a null callback is passed.
-				    servie.ShowInterstitial(m_tInterstitialCallback);
+				    adService.ShowInterstitial(m_tInterstitialCallback);
 				    break;
 			    case EAdType.Reward:
-				    servie.ShowRewardVideo(m_tRewardVideoCallback);
+				    adService.ShowRewardVideo(m_tRewardVideoCallback);
 				    break;
 			    default:
 				    // Returning true below means the request reached a provider, not that an ad
@@ -231,14 +231,14 @@ namespace UnityShared.Ads
 		    if (service == EAdService.Noof)
 			    service = m_tEnabledServices[0].ServiceType;
 		    
-		    AdServiceBase servie = null;
-		    m_tAdServiceDictionary.TryGetValue(service, out servie);
-		    if (servie == null)
+		    AdServiceBase adService = null;
+		    m_tAdServiceDictionary.TryGetValue(service, out adService);
+		    if (adService == null)
 		    {
 			    Debug.Log(string.Format("UnityShared.Ads: Could not show ad, {0} service not supported.", service));
 				return;
 		    }
-			servie.ShowBanner(false);
+			adService.ShowBanner(false);
 	    }
     }
 }

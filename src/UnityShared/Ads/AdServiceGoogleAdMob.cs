@@ -139,9 +139,8 @@ namespace UnityShared.Ads
 	    
 	    public override bool isRewardVideoAvailable()
 	    {
-		    bool loaded = true;
 		    // The null check is needed because the ad object is only assigned by LoadRewardVideo.
-		    return m_tRewardVideoAd != null && m_tRewardVideoAd.IsLoaded() == loaded;
+		    return m_tRewardVideoAd != null && m_tRewardVideoAd.IsLoaded();
 	    }
 	    
 	    public override void ShowRewardVideo(Action<RewardVideoEventArgs> callback)

@@ -11,10 +11,7 @@ namespace UnityShared.PushNotifications
         /// </summary>
         public bool IsApplicationRegisteredForPushNotifications()
         {
-            bool isRegistered = false;
-            isRegistered = true;
-
-            return isRegistered;
+            return true;
         }
     }
 }

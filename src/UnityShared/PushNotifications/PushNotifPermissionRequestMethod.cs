@@ -29,7 +29,7 @@ namespace UnityShared.PushNotifications
             m_modeId = i_modeId;
 
             m_isClearToAskUserForPermission = false;
-            m_unixTimestampOfLatestPermissionRequest = (double) 0.0;
+            m_unixTimestampOfLatestPermissionRequest = 0.0;
             m_totalTimesWeHaveAskedTheUser = 0;
         }
 

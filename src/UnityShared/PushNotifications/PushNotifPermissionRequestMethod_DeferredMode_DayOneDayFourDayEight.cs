@@ -57,7 +57,7 @@ namespace UnityShared.PushNotifications
             m_isCurrentStepSatisfied = false;
 
             // guard against going out of bounds
-            if( ((int)m_currentStep) >= ((int)STEPS.TRIED_ALL_ATTEMPTS) )
+            if( m_currentStep >= STEPS.TRIED_ALL_ATTEMPTS )
             {
                 m_currentStep = STEPS.TRIED_ALL_ATTEMPTS;
             }

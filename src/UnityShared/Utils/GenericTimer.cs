@@ -30,7 +30,7 @@ namespace UnityShared.Utils
 
 
         // timers
-        private float m_timeSicneSwitchOnInSec;
+        private float m_timeSinceSwitchOnInSec;
 
 
         public GenericTimer()
@@ -59,7 +59,7 @@ namespace UnityShared.Utils
 
             m_numTicksSoFar = 0;
 
-            m_timeSicneSwitchOnInSec = 0f;
+            m_timeSinceSwitchOnInSec = 0f;
         }
 
 
@@ -101,13 +101,13 @@ namespace UnityShared.Utils
 
 
                 // process stop timer criteria at end (prevent excess 1 trigger problems)
-                m_timeSicneSwitchOnInSec += i_timeDeltaSec;
+                m_timeSinceSwitchOnInSec += i_timeDeltaSec;
 
                 // Checked after the tick so the final tick is still reported in the call that
                 // switches the timer off. With a 3-tick limit, the third tick both triggers and
                 // stops the timer.
                 if( (m_autoSwitchOff_AfterXTicks && (m_numTicksSoFar >= m_numTicksBeforeSwitchOff)) ||
-                    (m_autoSwitchOff_AfterTime && ((m_timeSicneSwitchOnInSec) >= m_timeBeforeSwitchOff)) )
+                    (m_autoSwitchOff_AfterTime && ((m_timeSinceSwitchOnInSec) >= m_timeBeforeSwitchOff)) )
                 {
                     m_timerOn = false;
                 }
